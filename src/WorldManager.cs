@@ -54,7 +54,7 @@ public class WorldManager : MonoBehaviour {
             spawned.transform.parent = transform;
 
             // A y of 0 places the obstacle on the spawn line drawn in OnDrawGizmos.
-            spawned.transform.localPosition = new Vector3(UnityEngine.Random.Range(transform.position.x - spawnArea, transform.position.x + spawnArea), 0);
+            spawned.transform.localPosition = new Vector3(UnityEngine.Random.Range(-spawnArea, spawnArea), 0);
             // Gravity is off, so only the force or velocity set above moves it. Every prefab needs
             // a Rigidbody2D here.
             spawned.GetComponent<Rigidbody2D>().gravityScale = 0;

@@ -146,6 +146,7 @@ public class GameTests {
         var obstacles = world.obstacles;
         Rigidbody2D[] Spawned() => Object.FindObjectsOfType<Rigidbody2D>().Where(rb => rb.transform.parent == world.transform).ToArray();
         world.obstacles = new[] { obstacles[0] };
+        world.transform.position = new(100, 0, 0);
         Host.Run(0.96f);
         Assert.Empty(Spawned());
         Host.Run(2.04f);
@@ -156,6 +157,7 @@ public class GameTests {
         Assert.InRange(scale.x, 1.5f, 2);
         Assert.Equal(new Vector3(scale.x, scale.x, scale.x), scale);
         Assert.Equal(0, rock.transform.localPosition.y);
+        Assert.InRange(rock.transform.localPosition.x, -5, 5);
         world.obstacles = new[] { obstacles[1] };
         Host.Run(3);
         var bank = Spawned().Last();
