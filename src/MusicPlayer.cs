@@ -12,7 +12,7 @@ public class MusicPlayer : MonoBehaviour {
     private void UpdateMusic() {
         // Player count minus one, clamped to the array. Three players pick clips[2], and zero
         // players pick clips[0].
-        var clip = clips[Mathf.Clamp((manager.players.Count) - 1, 0, clips.Length - 1)];
+        var clip = clips[Mathf.Clamp(manager.players.Count - 1, 0, clips.Length - 1)];
         var time = source.time;
         if (source.clip != clip) {
             source.clip = clip;
